@@ -1,0 +1,170 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Fetches a '|' separated list of key=value pairs and spreads the values to the components on
+/// "LoadAdsApp".
+/// </summary>
+public class LoadRemotePolicy : MonoBehaviour {
+	
+	public string LinkServer;
+	private string StringDataJson;
+	
+	public string LinkServerForEnd;
+	
+	public enum ParentsControl{
+		Off,
+		On
+	}
+	public ParentsControl BtPrivacyShow;
+
+	
+	public enum PolicyControl{
+		Off,
+		On
+	}
+	public PolicyControl PolicyShow = PolicyControl.On;
+	
+	public int loadTime = 5;
+	public int showTime = 2;
+	
+	private bool CountTime;
+	
+	public int caseToUse = 2;
+	
+	
+	void Awake(){
+		// Survives scene loads so the fetched settings stay available to later scenes.
+		DontDestroyOnLoad(gameObject);
+	}
+	
+	void Start () {
+		
+		RequestFromServer();
+		
+		// After 3 s the repeat is cancelled on its first run, so the second request is sent
+		// exactly once.
+		InvokeRepeating("delayEndDownload",3f, 3f);
+		
+	}
+	
+	void delayEndDownload(){
+		
+			CancelInvoke();
+		
+			RequestFromServer2();
+			Debug.Log("DOWNLOAD END");
+	}
+	
+	public void RequestFromServer2(){
+		WWW www = new WWW(LinkServerForEnd);
+		StartCoroutine(WaitForRequestData2 (www));
+	}
+	
+	IEnumerator WaitForRequestData2 (WWW www) {
+			yield return www;
+			
+			// check for errors
+			if (www.error == null) {
+					StringDataJson = www.text.ToString ();
+					ParseDataServerEnd (StringDataJson);
+			}
+	}
+	
+	/// <summary>
+	/// Expects at least four fields; fields 2 and 3 go to LoadXmlImage, fields 0 and 1 to
+	/// LoadAdsInApp. A missing field or '=' throws.
+	/// </summary>
+	void ParseDataServerEnd(string data){
+		
+		string[] a = data.Split('|');
+		string[] c = a[2].Split('=');
+		string[] e = a[3].Split('=');
+		
+		GameObject.Find("LoadAdsApp").GetComponent<LoadXmlImage>().ParseDataServerEnd(e[1],c[1]);
+		
+		string[] g = a[0].Split('=');
+		string[] i = a[1].Split('=');
+		
+		GameObject.Find("LoadAdsApp").GetComponent<LoadAdsInApp>().ParseDataServerEnd(g[1],i[1]);
+	}
+	
+	
+	public void RequestFromServer(){
+		WWW www = new WWW(LinkServer);
+		StartCoroutine(WaitForRequestData (www));
+	}
+	
+	IEnumerator WaitForRequestData (WWW www) {
+			yield return www;
+			
+			// check for errors
+			if (www.error == null) {
+					StringDataJson = www.text.ToString ();
+					ParseDataServer (StringDataJson);
+			}
+	}
+	
+	/// <summary>
+	/// Expects at least nine '|' fields in the order: parents, policy, case, loadTime, showTime,
+	/// inApp, inAppMax, object, url. Example: "p=on|q=off|c=2|l=5|s=2|...".
+	/// </summary>
+	void ParseDataServer(string data){
+		
+		string[] a = data.Split('|');
+		
+		string[] b = a[0].Split('=');
+		string parentsControl = b[1];
+		
+		string[] c = a[1].Split('=');
+		string policyControl = c[1];
+	
+		
+		// The match is exact and case sensitive; anything other than "on" means Off.
+		string ControlOn = "on";
+		
+		
+		string[] i1 = a[3].Split('=');
+		
+		string[] i2 = a[4].Split('=');
+		
+		string[] i3 = a[2].Split('=');
+		// int.Parse throws on a non-numeric value, which stops parsing before the two controls are
+		// set.
+		caseToUse = int.Parse(i3[1]);
+		loadTime = int.Parse(i1[1]);
+		showTime = int.Parse(i2[1]);
+		
+		string[] i4 = a[7].Split('=');
+		string objInstantiate = i4[1];
+		
+		string[] i5 = a[8].Split('=');
+		string url = i5[1];
+		
+		GameObject.Find("LoadAdsApp").GetComponent<LoadXmlImage>().ParseDataServer(url,objInstantiate);
+		
+		string[] ii1 = a[5].Split('=');
+		string inApp = ii1[1];
+		
+		string[] ii2 = a[6].Split('=');
+		string inAppMax = ii2[1];
+		
+		GameObject.Find("LoadAdsApp").GetComponent<LoadAdsInApp>().ParseDataServer(inApp,inAppMax);
+		
+		if (parentsControl.Equals (ControlOn)) {
+			BtPrivacyShow = ParentsControl.On;
+		}else {
+			BtPrivacyShow = ParentsControl.Off;
+		}
+		
+		if (policyControl.Equals (ControlOn)) {
+			PolicyShow = PolicyControl.On;
+		}else {
+			PolicyShow = PolicyControl.Off;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class PlaySoundUI : MonoBehaviour {
+	public AudioSource source;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	/// <summary>
+	/// Click sound, muted when "Sound" is not 0.
+	/// </summary>
+	void OnMouseDown()
+	{
+		if (PlayerPrefs.GetInt ("Sound") == 0) {
+			source.Play ();
+		}
+	}
+}
