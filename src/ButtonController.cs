@@ -255,9 +255,8 @@ public class ButtonController : MonoBehaviour {
 			obOpen.SetActive(true);
 		}
 		
-		// The timestamp uses a 12-hour clock with no AM/PM, so a capture 12 hours later in the
-		// same second gets the same name and overwrites the file.
-		string path = "/sdcard/Crazy Girls Pool Party_" + System.DateTime.Now.ToString("hhmmssMMddyyyy") + ".png";
+		// The timestamp uses a 24-hour clock, so captures 12 hours apart get different names.
+		string path = "/sdcard/Crazy Girls Pool Party_" + System.DateTime.Now.ToString("HHmmssMMddyyyy") + ".png";
         System.IO.File.WriteAllBytes(path, bytes);
 		
 	

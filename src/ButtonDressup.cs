@@ -107,6 +107,27 @@ public class ButtonDressup : MonoBehaviour {
 		NextHelp();
 	}
 	
+	void Multi(){
+		// One more copy per tap while the siblings stay on; Colldown clears check for the next.
+		if(check)
+			return;
+		check = true;
+		
+		if(obHelp != null)
+		obHelp.SetActive(false);
+		
+		GameObject obpre = Instantiate(preItem, transform.position, Quaternion.identity) as GameObject;
+		
+		obpre.GetComponent<UseImageControl>().Show(level);
+		
+		dem ++;
+		// Help passes on with the first copy only.
+		if(dem == 1)
+			NextHelp();
+		
+		Invoke("Colldown", 1);
+	}
+	
 	void Colldown(){
 		check = false;
 	}

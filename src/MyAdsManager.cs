@@ -96,11 +96,12 @@ public class MyAdsManager : MonoBehaviour
 	if (Application.isEditor) {
 						return;
 				}
-				// numAdsShow is never incremented in the shown code, so this cap of 4 and the
-				// check in ButtonController.Next both depend on it.
+				// Each interstitial shown counts toward this cap of 4, which ButtonController.Next
+				// also reads.
 				if (numAdsShow < 4 ) {
 						if (interstitial.IsLoaded ()) {
 								interstitial.Show ();
+								numAdsShow++;
 						}
 
 				}

@@ -43,11 +43,10 @@ public class UseObject : MonoBehaviour {
 		TweenParms tp = new TweenParms ().Prop ("position", chosePos).Ease (EaseType.EaseOutSine);
 		HOTween.To (transform, 1,tp).ApplyCallback(CallbackType.OnComplete,ShowOb);
 		for (int i = 0; i < obClose.Length; i++) {
-			// A null slot ends the loop and also skips DontDesTroy, so the chosen card is not kept
-			// across scenes.
+			// A null slot ends the loop; DontDesTroy still keeps the chosen card across scenes.
 			if(obClose[i] == null)
 			{
-				return;
+				break;
 			}
 				obClose[i].collider2D.enabled = false;
 				obClose[i].GetComponent<UseObject>().MoveToEnd();
