@@ -59,8 +59,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random rnd = new System.Random();
-		public static void InitState(int seed) { rnd = new System.Random(seed); }
+		static readonly System.Random rnd = new System.Random();
 		public static int Range(int min, int max) { return max > min ? rnd.Next(min, max) : min; }
 	}
 
