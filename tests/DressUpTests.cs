@@ -86,7 +86,7 @@ public class DressUpTests : Scene {
 
 		button.mess = "ChangeImage";
 		button.maxIndex = 3;
-		Assert.Equal(new[] { 1, 2, 0, 1 }, Enumerable.Range(0, 4).Select(i => { Engine.Tap(button.gameObject); return part.id; }));
+		Assert.Equal(new[] { 1, 2, 0, 1 }, IdsAfterTaps(button, part, 4));
 		button.mess = "Active";
 		Engine.Tap(button.gameObject);
 		Assert.True(part.gameObject.activeSelf);
@@ -138,7 +138,7 @@ public class DressUpTests : Scene {
 		style.mess = "ChangeKieuToc";
 		style.maxIndex = 1;
 		hair.Show(3);
-		Assert.Equal(new[] { 4, 5, 5 }, Enumerable.Range(0, 3).Select(i => { Engine.Tap(style.gameObject); return hair.id; }));
+		Assert.Equal(new[] { 4, 5, 5 }, IdsAfterTaps(style, hair, 3));
 		style.maxIndex = -1;
 		hair.Show(0);
 		Engine.Tap(style.gameObject);
@@ -146,7 +146,7 @@ public class DressUpTests : Scene {
 		style.mess = "ChangeTocXoan";
 		style.maxIndex = 3;
 		hair.Show(2);
-		Assert.Equal(new[] { 5, 8, 8 }, Enumerable.Range(0, 3).Select(i => { Engine.Tap(style.gameObject); return hair.id; }));
+		Assert.Equal(new[] { 5, 8, 8 }, IdsAfterTaps(style, hair, 3));
 	}
 
 	[Fact]

@@ -65,6 +65,11 @@ public abstract class Scene {
 		return Enumerable.Range(0, c.transform.childCount).Select(i => c.transform.GetChild(i).gameObject.collider2D).ToArray();
 	}
 
+	/// <summary>The image's id after each of that many taps on button.</summary>
+	protected static int[] IdsAfterTaps(Component button, UseImageControl image, int taps) {
+		return Enumerable.Range(0, taps).Select(i => { Engine.Tap(button.gameObject); return image.id; }).ToArray();
+	}
+
 	protected static int Count(string name) {
 		return Engine.Objects.Count(g => g.name == name);
 	}

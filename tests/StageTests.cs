@@ -291,7 +291,7 @@ public class StageTests : Scene {
 		image.sprite = Sprites(3);
 		next.obOpen = image.gameObject;
 		Engine.Frame();
-		Assert.Equal(new[] { 0, 1, 2, 0 }, Enumerable.Range(0, 4).Select(i => { Engine.Tap(next.gameObject); return image.id; }));
+		Assert.Equal(new[] { 0, 1, 2, 0 }, IdsAfterTaps(next, image, 4));
 	}
 
 	[Fact]
