@@ -446,12 +446,12 @@ namespace UnityEngine {
 
 		/// <summary>An empty scene, no pending calls or tweens.</summary>
 		public static void Reset() {
-			foreach (GameObject g in objects.Where(o => o.transform.parent == null).ToList())
-				Object.Destroy(g);
+			foreach (GameObject g in objects)
+				g.keep = false;
+			Application.LoadLevel("");
 			invokes.Clear();
 			routines.Clear();
 			Holoville.HOTween.HOTween.Clear();
-			Application.loadedLevelName = "";
 			Application.openedURL = null;
 		}
 
