@@ -205,9 +205,9 @@ public class AnimationController : MonoBehaviour {
 	
 	void Voinuoc(){
 		obHelp.SetActive(false);
-		// 890 degrees around z takes about two and a half turns over 4 s; on completion the next
-		// hint appears.
-		TweenParms rotation = new TweenParms().Prop("rotation", Quaternion.Euler(new Vector3(0,0, 890))).Ease(EaseType.Linear);
+		// 890 degrees around z, given as Euler angles so they are not cut to one turn, takes about two
+		// and a half turns over 4 s; on completion the next hint appears.
+		TweenParms rotation = new TweenParms().Prop("rotation", new Vector3(0,0, 890)).Ease(EaseType.Linear);
 
 			HOTween.To(transform,4, rotation).ApplyCallback(CallbackType.OnComplete,NextHelp);
 		

@@ -174,8 +174,12 @@ public class ButtonController : MonoBehaviour {
 	void PlayEffect(){
 		nextButton.SetActive(true);
 		
-		// FindGameObjectWithTag finds active objects only, so "Cam" must already be active here.
-		GameObject.FindGameObjectWithTag("Cam").SetActive(true);
+		// A tag lookup finds active objects only, so "Cam" is looked up among inactive objects too.
+		foreach(GameObject cam in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+			if(cam.tag == "Cam"){
+				cam.SetActive(true);
+				break;
+			}
 	}
 	#region UseNextImage
 	void ShowEffect(){

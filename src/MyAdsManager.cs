@@ -111,6 +111,7 @@ public class MyAdsManager : MonoBehaviour
 		
 		public void HandleInterstitialClosed (object sender, System.EventArgs args)
 		{
+				interstitial.Destroy();
 				// Replaces the shown ad with a new instance and re-registers this handler so the
 				// next close also reloads.
 				interstitial = new InterstitialAd(INTERSTITITALID);

@@ -26,7 +26,7 @@ public class PlaySoundController : MonoBehaviour {
 			}
 			// Blocks replay until a full clip length has passed, so the clip restarts after each
 			// play while active.
-			if(play)
+			if(play && source != null)
 			{
 				sec += Time.deltaTime;
 				if(sec >= source.clip.length)

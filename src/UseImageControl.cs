@@ -49,38 +49,44 @@ public class UseImageControl : MonoBehaviour {
 		}
 		// Several flags set means the last matching block below wins.
 		if (moi) {
-			render.sprite = sprite [ConfigChar.moi];
+			render.sprite = SpriteAt (ConfigChar.moi);
 		}
 		if (mat) {
-			render.sprite = sprite [ConfigChar.maumat];
+			render.sprite = SpriteAt (ConfigChar.maumat);
 		}
 		if (longmay) {
-			render.sprite = sprite [ConfigChar.longmay];
+			render.sprite = SpriteAt (ConfigChar.longmay);
 		}
 		if (phanma) {
-			render.sprite = sprite [ConfigChar.mauma];
+			render.sprite = SpriteAt (ConfigChar.mauma);
 		}
 		if (maumat) {
-			render.sprite = sprite [ConfigChar.maumi];
+			render.sprite = SpriteAt (ConfigChar.maumi);
 		}
 		if (toc) {
-			render.sprite = sprite [ConfigChar.kieutoc];
+			render.sprite = SpriteAt (ConfigChar.kieutoc);
 		}
 		if (gay) {
-			render.sprite = sprite [ConfigChar.gay];
+			render.sprite = SpriteAt (ConfigChar.gay);
 		}
 		if (vuongmien) {
-			render.sprite = sprite [ConfigChar.vuongmien];
+			render.sprite = SpriteAt (ConfigChar.vuongmien);
 		}
 		if (vongco) {
-			render.sprite = sprite [ConfigChar.vongco];
+			render.sprite = SpriteAt (ConfigChar.vongco);
 		}
 		if (vongtay) {
-			render.sprite = sprite [ConfigChar.vongtay];
+			render.sprite = SpriteAt (ConfigChar.vongtay);
 		}
 		if (duoi) {
-			render.sprite = sprite [ConfigChar.vay];
+			render.sprite = SpriteAt (ConfigChar.vay);
 		}
+	}
+	
+	// A stored -1 is a cleared part, so it starts with no sprite.
+	Sprite SpriteAt(int index)
+	{
+		return index == -1 ? null : sprite [index];
 	}
 	
 	// Update is called once per frame

@@ -43,10 +43,10 @@ public class UseObject : MonoBehaviour {
 		TweenParms tp = new TweenParms ().Prop ("position", chosePos).Ease (EaseType.EaseOutSine);
 		HOTween.To (transform, 1,tp).ApplyCallback(CallbackType.OnComplete,ShowOb);
 		for (int i = 0; i < obClose.Length; i++) {
-			// A null slot ends the loop; DontDesTroy still keeps the chosen card across scenes.
+			// A null slot is skipped, so the cards after it are still sent away.
 			if(obClose[i] == null)
 			{
-				break;
+				continue;
 			}
 				obClose[i].collider2D.enabled = false;
 				obClose[i].GetComponent<UseObject>().MoveToEnd();

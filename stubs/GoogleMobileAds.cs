@@ -32,6 +32,11 @@ namespace GoogleMobileAds.Api {
 		public InterstitialAd(string adUnitId) { made.Add(this); }
 		public void LoadAd(AdRequest request) { loaded = true; }
 		public bool IsLoaded() { return loaded; }
+		/// <summary>Releases the ad: it can't be shown again and its close handlers are dropped.</summary>
+		public void Destroy() {
+			loaded = false;
+			OnAdClosed = null;
+		}
 		public void Show() {
 			if (!loaded)
 				return;

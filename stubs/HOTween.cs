@@ -1,6 +1,7 @@
 // Stand-in for the HOTween tween library (Holoville.HOTween): To() moves one named Transform property
 // from its value now to the end value over engine frames, along the ease curve, and calls OnComplete
-// once at the end. The engine's frame loop (Engine.Frame) drives it.
+// once at the end. A rotation's end value is a Quaternion or Euler angles as a Vector3, which may pass
+// 360 degrees to turn more than once. The engine's frame loop (Engine.Frame) drives it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,7 +67,7 @@ namespace Holoville.HOTween {
 				float e = Ease(t.parms.ease, k);
 				object value;
 				if (t.from is Quaternion)
-					value = new Quaternion { eulerAngles = Vector3.Lerp(((Quaternion)t.from).eulerAngles, ((Quaternion)t.parms.end).eulerAngles, e) };
+					value = Quaternion.Euler(Vector3.Lerp(((Quaternion)t.from).eulerAngles, t.parms.end is Vector3 ? (Vector3)t.parms.end : ((Quaternion)t.parms.end).eulerAngles, e));
 				else
 					value = Vector3.Lerp((Vector3)t.from, (Vector3)t.parms.end, e);
 				t.property.SetValue(t.target, value);

@@ -32,11 +32,11 @@ namespace UnityEngine {
 		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
-	/// <summary>Keeps the Euler angles it was made from, so 890 degrees stays 890 for a tween.</summary>
+	/// <summary>Keeps its Euler angles within 0..360, as the engine reads them back: Euler(0, 0, 890) is 170 degrees.</summary>
 	public struct Quaternion {
 		public Vector3 eulerAngles;
 		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
+		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = new Vector3((euler.x % 360 + 360) % 360, (euler.y % 360 + 360) % 360, (euler.z % 360 + 360) % 360) }; }
 	}
 
 	public struct Color {
@@ -86,6 +86,11 @@ namespace UnityEngine {
 			foreach (GameObject g in Engine.objects.Where(o => o.transform.parent == null && !o.keep).ToList())
 				Object.Destroy(g);
 		}
+	}
+
+	public static class Resources {
+		/// <summary>Every object in the scene of that type, inactive ones too.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.objects.Where(type.IsInstanceOfType).ToArray(); }
 	}
 
 	public static class AudioListener {

@@ -162,6 +162,9 @@ public class DressUpTests : Scene {
 		Assert.Null(SpriteOf(hair));
 		Assert.Equal(-1, hair.transform.localPosition.z);
 		hair.Show(3);
+		UseImageControl crown = Make<UseImageControl>("crown");
+		crown.vuongmien = true;
+		crown.Show(-1);
 		Application.LoadLevel("Man2");
 
 		UseImageControl same = Make<UseImageControl>("hair");
@@ -175,7 +178,12 @@ public class DressUpTests : Scene {
 		box.sprite = hair.sprite;
 		box.isBox = box.random = true;
 		box.collider2D.enabled = false;
+		UseImageControl bare = Make<UseImageControl>("crown");
+		bare.sprite = hair.sprite;
+		bare.vuongmien = true;
+		bare.GetComponent<SpriteRenderer>().sprite = hair.sprite[0];
 		Engine.Frame();
+		Assert.Null(SpriteOf(bare));
 		Assert.Same(hair.sprite[3], SpriteOf(same));
 		Assert.Same(hair.sprite[2], SpriteOf(feed));
 		Assert.Contains(SpriteOf(box), hair.sprite);

@@ -127,11 +127,17 @@ public class StageTests : Scene {
 		tap.nextHelp = Ob("next", null, false);
 		Engine.Frame();
 		Engine.Tap(tap.gameObject);
-		Engine.Run(2);
-		Assert.InRange(tap.transform.rotation.eulerAngles.z, 400, 490);
-		Assert.False(tap.nextHelp.activeSelf);
-		Engine.Run(2);
-		Assert.Equal(890, tap.transform.rotation.eulerAngles.z, 1);
+		float turned = 0;
+		for (int i = 1; i <= 120; i++) {
+			float z = tap.transform.rotation.eulerAngles.z;
+			Engine.Frame();
+			turned += (tap.transform.rotation.eulerAngles.z - z + 360) % 360;
+			if (i == 60) {
+				Assert.InRange(turned, 400, 490);
+				Assert.False(tap.nextHelp.activeSelf);
+			}
+		}
+		Assert.Equal(890, turned, 1);
 		Assert.Equal(0, tap.obUse.transform.localScale.y, 3);
 		Assert.True(tap.nextHelp.activeSelf);
 		Send(tap, "Des");
@@ -299,7 +305,8 @@ public class StageTests : Scene {
 		GameObject cake = Ob("cake");
 		cake.tag = "Banh";
 		cake.transform.position = new Vector3(3, 3, 5);
-		Ob("cam").tag = "Cam";
+		GameObject cam = Ob("cam", null, false);
+		cam.tag = "Cam";
 		ButtonController end = Make<ButtonController>("end");
 		end.curentState = ButtonController.State.EndGame;
 		end.source = Audio(end);
@@ -314,6 +321,6 @@ public class StageTests : Scene {
 		Assert.False(end.nextButton.activeSelf);
 		Engine.Run(1);
 		Near(new Vector3(-0.11f, -0.94f, 5), cake.transform.position);
-		Assert.True(end.nextButton.activeSelf);
+		Assert.True(end.nextButton.activeSelf && cam.activeSelf);
 	}
 }
