@@ -36,7 +36,8 @@ namespace UnityEngine {
 	public struct Quaternion {
 		public Vector3 eulerAngles;
 		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = new Vector3((euler.x % 360 + 360) % 360, (euler.y % 360 + 360) % 360, (euler.z % 360 + 360) % 360) }; }
+		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z)) }; }
+		static float Wrap(float degrees) { return (degrees % 360 + 360) % 360; }
 	}
 
 	public struct Color {
@@ -89,7 +90,7 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		/// <summary>Every object in the scene of that type, inactive ones too.</summary>
+		/// <summary>The scene's GameObjects of that type, inactive ones too; components are not listed.</summary>
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.objects.Where(type.IsInstanceOfType).ToArray(); }
 	}
 
