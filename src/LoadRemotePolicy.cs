@@ -8,7 +8,7 @@ using System.Collections;
 public class LoadRemotePolicy : MonoBehaviour {
 	
 	public string LinkServer;
-	private string StringDataJson;
+	private string StringData;
 	
 	public string LinkServerForEnd;
 	
@@ -66,8 +66,8 @@ public class LoadRemotePolicy : MonoBehaviour {
 			
 			// check for errors
 			if (www.error == null) {
-					StringDataJson = www.text.ToString ();
-					ParseDataServerEnd (StringDataJson);
+					StringData = www.text;
+					ParseDataServerEnd (StringData);
 			}
 	}
 	
@@ -77,16 +77,16 @@ public class LoadRemotePolicy : MonoBehaviour {
 	/// </summary>
 	void ParseDataServerEnd(string data){
 		
-		string[] a = data.Split('|');
-		string[] c = a[2].Split('=');
-		string[] e = a[3].Split('=');
+		string[] fields = data.Split('|');
+		string[] objectPair = fields[2].Split('=');
+		string[] urlPair = fields[3].Split('=');
 		
-		GameObject.Find("LoadAdsApp").GetComponent<LoadXmlImage>().ParseDataServerEnd(e[1],c[1]);
+		GameObject.Find("LoadAdsApp").GetComponent<LoadXmlImage>().ParseDataServerEnd(urlPair[1],objectPair[1]);
 		
-		string[] g = a[0].Split('=');
-		string[] i = a[1].Split('=');
+		string[] inAppPair = fields[0].Split('=');
+		string[] inAppMaxPair = fields[1].Split('=');
 		
-		GameObject.Find("LoadAdsApp").GetComponent<LoadAdsInApp>().ParseDataServerEnd(g[1],i[1]);
+		GameObject.Find("LoadAdsApp").GetComponent<LoadAdsInApp>().ParseDataServerEnd(inAppPair[1],inAppMaxPair[1]);
 	}
 	
 	
@@ -100,8 +100,8 @@ public class LoadRemotePolicy : MonoBehaviour {
 			
 			// check for errors
 			if (www.error == null) {
-					StringDataJson = www.text.ToString ();
-					ParseDataServer (StringDataJson);
+					StringData = www.text;
+					ParseDataServer (StringData);
 			}
 	}
 	
@@ -111,43 +111,43 @@ public class LoadRemotePolicy : MonoBehaviour {
 	/// </summary>
 	void ParseDataServer(string data){
 		
-		string[] a = data.Split('|');
+		string[] fields = data.Split('|');
 		
-		string[] b = a[0].Split('=');
-		string parentsControl = b[1];
+		string[] parentsPair = fields[0].Split('=');
+		string parentsControl = parentsPair[1];
 		
-		string[] c = a[1].Split('=');
-		string policyControl = c[1];
+		string[] policyPair = fields[1].Split('=');
+		string policyControl = policyPair[1];
 	
 		
 		// The match is exact and case sensitive; anything other than "on" means Off.
 		string ControlOn = "on";
 		
 		
-		string[] i1 = a[3].Split('=');
+		string[] loadTimePair = fields[3].Split('=');
 		
-		string[] i2 = a[4].Split('=');
+		string[] showTimePair = fields[4].Split('=');
 		
-		string[] i3 = a[2].Split('=');
+		string[] casePair = fields[2].Split('=');
 		// int.Parse throws on a non-numeric value, which stops parsing before the two controls are
 		// set.
-		caseToUse = int.Parse(i3[1]);
-		loadTime = int.Parse(i1[1]);
-		showTime = int.Parse(i2[1]);
+		caseToUse = int.Parse(casePair[1]);
+		loadTime = int.Parse(loadTimePair[1]);
+		showTime = int.Parse(showTimePair[1]);
 		
-		string[] i4 = a[7].Split('=');
-		string objInstantiate = i4[1];
+		string[] objectPair = fields[7].Split('=');
+		string objInstantiate = objectPair[1];
 		
-		string[] i5 = a[8].Split('=');
-		string url = i5[1];
+		string[] urlPair = fields[8].Split('=');
+		string url = urlPair[1];
 		
 		GameObject.Find("LoadAdsApp").GetComponent<LoadXmlImage>().ParseDataServer(url,objInstantiate);
 		
-		string[] ii1 = a[5].Split('=');
-		string inApp = ii1[1];
+		string[] inAppPair = fields[5].Split('=');
+		string inApp = inAppPair[1];
 		
-		string[] ii2 = a[6].Split('=');
-		string inAppMax = ii2[1];
+		string[] inAppMaxPair = fields[6].Split('=');
+		string inAppMax = inAppMaxPair[1];
 		
 		GameObject.Find("LoadAdsApp").GetComponent<LoadAdsInApp>().ParseDataServer(inApp,inAppMax);
 		
