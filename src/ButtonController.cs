@@ -39,7 +39,7 @@ public class ButtonController : MonoBehaviour {
 	
 	public GameObject effect;
 	
-	int a;
+	int scaleDirection;
 	
 	int dem;
 
@@ -47,7 +47,7 @@ public class ButtonController : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		a= 1;dem = 0;
+		scaleDirection= 1;dem = 0;
 	}
 	
 	// Update is called once per frame
@@ -59,14 +59,14 @@ public class ButtonController : MonoBehaviour {
 			// Pulses the scale between 1 and 1.15 at a third of a unit per second while help is
 			// on.
 			if(scale.y>=1.15f){
-				a=-1;
+				scaleDirection=-1;
 			}
 			if(scale.y<=1){
-				a=1;
+				scaleDirection=1;
 			}
 		
-			scale.y += a*Time.deltaTime/3;
-			scale.x += a*Time.deltaTime/3;
+			scale.y += scaleDirection*Time.deltaTime/3;
+			scale.x += scaleDirection*Time.deltaTime/3;
 			transform.localScale = scale;
 		}
 		

@@ -11,7 +11,7 @@ public class MyAdsManager : MonoBehaviour
 		
 		public static string myURL = "market://search?q=pub:Sample+Studio";
 		private static string BANNERID = "YOUR_BANNER_AD_UNIT_ID";
-		private static string INTERSTITITALID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+		private static string INTERSTITIALID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 		private static BannerView bannerView;
 		private static AdRequest request;
 		public static InterstitialAd interstitial;
@@ -38,7 +38,7 @@ public class MyAdsManager : MonoBehaviour
 				request = new AdRequest.Builder().Build();
 				bannerView.LoadAd(request);
 				
-				interstitial = new InterstitialAd(INTERSTITITALID);
+				interstitial = new InterstitialAd(INTERSTITIALID);
 				// Each interstitial can be shown once, so the close handler builds and loads a
 				// fresh one.
 				interstitial.OnAdClosed+=new System.EventHandler<System.EventArgs>(HandleInterstitialClosed);
@@ -114,7 +114,7 @@ public class MyAdsManager : MonoBehaviour
 				interstitial.Destroy();
 				// Replaces the shown ad with a new instance and re-registers this handler so the
 				// next close also reloads.
-				interstitial = new InterstitialAd(INTERSTITITALID);
+				interstitial = new InterstitialAd(INTERSTITIALID);
 				interstitial.OnAdClosed+=new System.EventHandler<System.EventArgs>(HandleInterstitialClosed);
 				AdRequest adRequest = new AdRequest.Builder().Build();
 				interstitial.LoadAd(adRequest);

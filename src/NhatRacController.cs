@@ -41,8 +41,8 @@ public class NhatRacController : MonoBehaviour {
 			TweenParms tp = new TweenParms ().Prop ("position", endPoint).Ease (EaseType.EaseInQuad);
 			HOTween.To (transform, time, tp).ApplyCallback (CallbackType.OnComplete, Up);
 		} else {
-			GameObject vv = Instantiate(vot,transform.position, Quaternion.identity) as GameObject;
-			gameObject.transform.parent = vv.transform;
+			GameObject obVot = Instantiate(vot,transform.position, Quaternion.identity) as GameObject;
+			gameObject.transform.parent = obVot.transform;
 		}
 	}
 	public void Up()

@@ -10,7 +10,7 @@ public class UseImageControl : MonoBehaviour {
 	public bool random;
 	public bool check;
 	public int id;
-	bool visiable;
+	bool fadeOut;
 	public bool isBox;
 	public AudioSource source;
 
@@ -96,7 +96,7 @@ public class UseImageControl : MonoBehaviour {
 			check = false;
 		}
 		// Fades by 0.005 alpha per frame, so full fade takes 200 frames regardless of frame rate.
-		if (visiable) {
+		if (fadeOut) {
 			Color tmp = gameObject.GetComponent<SpriteRenderer>().color;
 			tmp.a -= 0.005f;
 			if(tmp.a <= 0)
@@ -229,7 +229,7 @@ public class UseImageControl : MonoBehaviour {
 	}
 	void Hidden()
 	{
-		visiable = true;
+		fadeOut = true;
 	}
 	void SetStateDefault()
 	{
