@@ -44,7 +44,7 @@ public class UseSubGameobject : MonoBehaviour {
 	{
 		obHelp.SetActive (false);
 		for (int i = 0; i < subs.Length; i++) {
-			subs[i].gameObject.collider2D.enabled = false;
+			subs[i].collider2D.enabled = false;
 		}
 		// Help resumes 1.5 s later, only on subs whose x scale is still at least 0.5.
 		Invoke ("IsHelp", 1.5f);
@@ -143,7 +143,7 @@ public class UseSubGameobject : MonoBehaviour {
 			{
 				transform.GetChild(1).gameObject.GetComponent<NhatRacController>().Up();
 				// Detaching before Destroy keeps the thrown object alive after this group goes.
-				transform.GetChild(1).transform.parent = null;
+				transform.GetChild(1).parent = null;
 			}
 		}
 		Destroy (gameObject);

@@ -146,7 +146,6 @@ namespace UnityEngine {
 		}
 		public T AddComponent<T>() where T : Component, new() { return Attach(new T()); }
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
-		public GameObject gameObject { get { return this; } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
