@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13 to J17: character choice and dress-up.</summary>
+/// <summary>Character choice and dress-up.</summary>
 public class DressUpTests : Scene {
 	[Fact]
-	public void J13_HelpPassesFromCardToCardAndTheChosenCardIsKept() {
+	public void HelpPassesFromCardToCardAndTheChosenCardIsKept() {
 		UseObject[] cards = new[] { "A", "B", "C" }.Select(n => Make<UseObject>(n)).ToArray();
 		foreach (UseObject card in cards) {
 			card.gameObject.AddComponent<Animator>();
@@ -55,7 +55,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J13_OnlyTheSavedCharacterStays() {
+	public void OnlyTheSavedCharacterStays() {
 		PlayerPrefs.SetInt("IndexChar", 1);
 		AnimalShow[] animals = Enumerable.Range(0, 3).Select(i => Make<AnimalShow>("animal")).ToArray();
 		for (int i = 0; i < 3; i++)
@@ -65,7 +65,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J14_TapsChangeThePartsImage() {
+	public void TapsChangeThePartsImage() {
 		UseImageControl part = Make<UseImageControl>("part");
 		part.sprite = Sprites(9);
 		ButtonChangeImage button = Make<ButtonChangeImage>("button");
@@ -106,7 +106,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J14_TapsChangeAGroup() {
+	public void TapsChangeAGroup() {
 		UseSubGameobject group = Make<UseSubGameobject>("group");
 		UseImageControl[] parts = Enumerable.Range(0, 3).Select(i => Make<UseImageControl>("part", group.gameObject)).ToArray();
 		foreach (UseImageControl part in parts)
@@ -129,7 +129,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J14_HairStepsStayInTheirRange() {
+	public void HairStepsStayInTheirRange() {
 		UseImageControl hair = Make<UseImageControl>("hair");
 		hair.sprite = Sprites(9);
 		ButtonChangeImage style = Make<ButtonChangeImage>("style");
@@ -150,7 +150,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J15_TheOutfitIsKeptForTheNextScene() {
+	public void TheOutfitIsKeptForTheNextScene() {
 		UseImageControl hair = Make<UseImageControl>("hair");
 		hair.sprite = Sprites(6);
 		hair.toc = hair.checkZ = true;
@@ -198,7 +198,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J16_DressUpButtonsCopyShowAndPassHelp() {
+	public void DressUpButtonsCopyShowAndPassHelp() {
 		UseSubGameobject group = Make<UseSubGameobject>("group");
 		UseImageControl item = Make<UseImageControl>("item");
 		item.sprite = Sprites(4);
@@ -256,7 +256,7 @@ public class DressUpTests : Scene {
 	}
 
 	[Fact]
-	public void J17_APartDroppedOnItsSlotTakesItsPlaceAndFollowsTheDressRule() {
+	public void APartDroppedOnItsSlotTakesItsPlaceAndFollowsTheDressRule() {
 		SoundList sounds = Make<SoundList>("sounds");
 		sounds.gameObject.tag = "RandomSound";
 		sounds.clips = new[] { new AudioClip() };

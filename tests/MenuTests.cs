@@ -3,10 +3,10 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1 to J7: menus, ads and sound.</summary>
+/// <summary>Menus, ads and sound.</summary>
 public class MenuTests : Scene {
 	[Fact]
-	public void J1_HomeAndStartGameLoadTheirLevel() {
+	public void HomeAndStartGameLoadTheirLevel() {
 		ButtonController start = Make<ButtonController>("Start");
 		start.curentState = ButtonController.State.StartGame;
 		Engine.Frame();
@@ -20,7 +20,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J2_NextRaisesLevelNeverLowersItAndSkipsLoadingAfterFourAds() {
+	public void NextRaisesLevelNeverLowersItAndSkipsLoadingAfterFourAds() {
 		Make<MyAdsManager>("Ads");
 		ButtonController next = Make<ButtonController>("Next");
 		next.level = 2;
@@ -43,7 +43,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J3_MoreGameOpensTheStoreLink() {
+	public void MoreGameOpensTheStoreLink() {
 		ButtonController more = Make<ButtonController>("MoreGame");
 		more.curentState = ButtonController.State.MoreGame;
 		Engine.Frame();
@@ -52,7 +52,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J4_AdsAreMadeOnceBannerHidesAndShowsAndInterstitialsAreCappedAtFour() {
+	public void AdsAreMadeOnceBannerHidesAndShowsAndInterstitialsAreCappedAtFour() {
 		MyAdsManager ads = Make<MyAdsManager>("Ads");
 		Make<MyAdsManager>("Ads again");
 		Engine.Frame();
@@ -74,7 +74,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J5_SoundSwitchesToggleTheSettingTheSpriteAndTheVolume() {
+	public void SoundSwitchesToggleTheSettingTheSpriteAndTheVolume() {
 		PlayerPrefs.SetInt("Sound", 1);
 		SoundController plain = Make<SoundController>("Sound");
 		SoundController1 global = Make<SoundController1>("Sound1");
@@ -98,7 +98,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J6_BackgroundMusicIsKeptAndFollowsTheSetting() {
+	public void BackgroundMusicIsKeptAndFollowsTheSetting() {
 		SoundBackground music = Make<SoundBackground>("Music");
 		music.source = Audio(music);
 		Engine.Frame();
@@ -114,7 +114,7 @@ public class MenuTests : Scene {
 	}
 
 	[Fact]
-	public void J7_SoundPlayersPlayWhenTheyShould() {
+	public void SoundPlayersPlayWhenTheyShould() {
 		PlaySoundController repeat = Make<PlaySoundController>("repeat");
 		repeat.playOnActive = true;
 		repeat.source = Audio(repeat, 1);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8 to J12: remote settings, connection and dialogs.</summary>
+/// <summary>Remote settings, connection and dialogs.</summary>
 public class RemoteTests : Scene {
 	static LoadRemotePolicy Policy(string name, string link, string linkForEnd = "") {
 		GameObject app = new GameObject(name);
@@ -14,7 +14,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J8_PolicyIsFetchedParsedAndHandedOnThenTheEndTextOnce() {
+	public void PolicyIsFetchedParsedAndHandedOnThenTheEndTextOnce() {
 		int[] hits = new int[2];
 		string url = Serve(hits, "p=on|q=off|c=7|l=9|s=4|inApp=1|inAppMax=5|ob=Banner|url=U", "inApp=2|inAppMax=6|ob=BannerEnd|url=UEnd");
 		LoadRemotePolicy policy = Policy("LoadAdsApp", url + "0", url + "1");
@@ -35,7 +35,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J8_OnlyOnMeansOnAndABadTextOrFailedRequestChangesNothing() {
+	public void OnlyOnMeansOnAndABadTextOrFailedRequestChangesNothing() {
 		int[] hits = new int[2];
 		string url = Serve(hits, "p=On|q=on|c=3|l=1|s=1|a=1|b=1|o=o|u=u", "p=on|q=off|c=x|l=1|s=1|a=1|b=1|o=o|u=u");
 		LoadRemotePolicy capital = Policy("LoadAdsApp", url + "0");
@@ -54,7 +54,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J9_ConnectedOnceTheLinkAnswers() {
+	public void ConnectedOnceTheLinkAnswers() {
 		string url = Serve(new int[1], "ok");
 		TestConnect good = new GameObject("LoadAdsApp").AddComponent<TestConnect>();
 		good.link = url + "0";
@@ -67,7 +67,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J10_PrivacyButtonFollowsTheConnectionAndTheRemoteSwitch() {
+	public void PrivacyButtonFollowsTheConnectionAndTheRemoteSwitch() {
 		string url = Serve(new int[1], "ok");
 		LoadRemotePolicy remote = Policy("LoadAdsApp", "");
 		remote.BtPrivacyShow = LoadRemotePolicy.ParentsControl.On;
@@ -90,7 +90,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J11_DialogOpensClosesAndAtTheEndHidesTheBannerOnce() {
+	public void DialogOpensClosesAndAtTheEndHidesTheBannerOnce() {
 		Make<MyAdsManager>("Ads");
 		FullScreen screen = new GameObject("Main Camera").AddComponent<FullScreen>();
 		TestConnect connect = new GameObject("LoadAdsApp").AddComponent<TestConnect>();
@@ -114,7 +114,7 @@ public class RemoteTests : Scene {
 	}
 
 	[Fact]
-	public void J12_PopupShrinksAfterItsClipAndEffectsSortAndDie() {
+	public void PopupShrinksAfterItsClipAndEffectsSortAndDie() {
 		PopupController popup = Make<PopupController>("Popup");
 		popup.source = Audio(popup, 1);
 		popup.nen = Ob("nen", null, false);

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J18 to J23: care and clean-up stages, the photo, hints and the end of a stage.</summary>
+/// <summary>Care and clean-up stages, the photo, hints and the end of a stage.</summary>
 public class StageTests : Scene {
 	static AnimationController Item(string name, GameObject parent, string mess) {
 		AnimationController item = Make<AnimationController>(name, parent);
@@ -21,7 +21,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J18_FeedingCountsAcrossItemsAndTheGroupResets() {
+	public void FeedingCountsAcrossItemsAndTheGroupResets() {
 		UseSubGameobject group = Make<UseSubGameobject>("group");
 		group.checkDisable = true;
 		GameObject next = Ob("next", null, false);
@@ -61,7 +61,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J18_TheTrungGroupRearmsOnlyFullSizeParts() {
+	public void TheTrungGroupRearmsOnlyFullSizeParts() {
 		UseSubGameobject trung = Make<UseSubGameobject>("trung");
 		trung.gameObject.tag = "Trung";
 		trung.obHelp = Ob("help");
@@ -84,7 +84,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J18_OnlyTheWishedItemPlaysAndTheTapWaterTurns() {
+	public void OnlyTheWishedItemPlaysAndTheTapWaterTurns() {
 		AnimationController cafe = Item("cafe", null, "RunCafe");
 		cafe.state = 3;
 		cafe.obUse = Ob("cup");
@@ -145,7 +145,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J19_AWishIsNeverTheLastOneAgain() {
+	public void AWishIsNeverTheLastOneAgain() {
 		UseImageControl bubble = Make<UseImageControl>("bubble");
 		bubble.sprite = Sprites(6);
 		UseSubGameobject pick = Make<UseSubGameobject>("pick");
@@ -168,7 +168,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J20_TappedRubbishFliesOffAndHelpMovesOn() {
+	public void TappedRubbishFliesOffAndHelpMovesOn() {
 		UseSubGameobject rubbish = Make<UseSubGameobject>("rubbish");
 		rubbish.obHelp = Ob("help");
 		ButtonController next = Make<ButtonController>("next");
@@ -221,7 +221,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J21_ThePhotoIsShownAndSavedAsAPngOfTheTexturesSize() {
+	public void ThePhotoIsShownAndSavedAsAPngOfTheTexturesSize() {
 		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
 		camera.backgroundColor = new Color(1, 0, 0);
 		ButtonController capture = Make<ButtonController>("capture");
@@ -254,7 +254,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J22_AHintPulsesTheButtonBetweenOneAndOneFifteen() {
+	public void AHintPulsesTheButtonBetweenOneAndOneFifteen() {
 		ButtonController hint = Make<ButtonController>("hint");
 		hint.source = Audio(hint);
 		hint.chose = true;
@@ -277,7 +277,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J22_StageButtonsSwapWhatIsShown() {
+	public void StageButtonsSwapWhatIsShown() {
 		foreach (ButtonController.State state in new[] { ButtonController.State.NextState, ButtonController.State.BackState, ButtonController.State.ShowOb }) {
 			ButtonController button = Make<ButtonController>("button");
 			button.curentState = state;
@@ -301,7 +301,7 @@ public class StageTests : Scene {
 	}
 
 	[Fact]
-	public void J23_EndGameMovesTheCakeThenShowsTheNextButton() {
+	public void EndGameMovesTheCakeThenShowsTheNextButton() {
 		GameObject cake = Ob("cake");
 		cake.tag = "Banh";
 		cake.transform.position = new Vector3(3, 3, 5);
